@@ -89,6 +89,7 @@ public class UIDraggableCameraNew : MonoBehaviour
 		}
 		else if (dragEffect == UIDragObject.DragEffect.MomentumAndSpring)
 		{
+			ConstrainToPoint(false);
 		}
 	}
 

@@ -53,6 +53,7 @@ namespace FENVIBEX.Common
 			// The cutscene prefab is parented under UIRoot before the audio starts so sound and
 			// visuals begin together.
 			NGUITools.AddChild(UIRoot.gameObject, newPrefab);
+			CutsceneAudio.LoadCutsceneAudio(Resources.Load<AudioClip>(prefabResourcePath));
 			CutsceneAudio.Play();
 			yield return null;
 		}

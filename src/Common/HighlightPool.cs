@@ -36,6 +36,11 @@ namespace FENVIBEX.Common
 			if (node != null)
 			{
 				s_instance.SpawnObject(node.transform.position, node.transform.rotation, delay, callback);
+
+				if (addDarkening && s_instance._globalDarkeningRenderer != null)
+				{
+					s_instance._globalDarkeningRenderer.gameObject.SetActive(true);
+				}
 			}
 		}
 		

@@ -37,12 +37,11 @@ namespace FENVIBEX.Common
 
 		protected override void Initialize()
 		{
-			// Reapplies the inspector bounds through the same path so Border is included. That
-			// path runs while Border is still unclamped.
-			ImplUpdateBounds(_bounds.min.x, _bounds.min.y, _bounds.max.x, _bounds.max.y);
-
 			// Border must be positive...
 			Border = Mathf.Max(Border, 1);
+
+			// Reapplies the inspector bounds through the same path so Border is included.
+			ImplUpdateBounds(_bounds.min.x, _bounds.min.y, _bounds.max.x, _bounds.max.y);
 		}
 
 		private void ImplUpdateBounds(float minX, float minY, float maxX, float maxY)

@@ -154,8 +154,7 @@ namespace FENVIBEX.Common
 			K newItemView = go.GetComponent<K>();
 			if (newItemView == null)
 			{
-				// The message names T, the manager type, not the missing K component.
-				Debug.LogWarningFormat("Game object doesn't have {0} component!", typeof(T));
+				Debug.LogWarningFormat("Game object doesn't have {0} component!", typeof(K));
 				return null;
 			}
 
