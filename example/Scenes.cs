@@ -222,12 +222,9 @@ public sealed class GameViewScene
 		GameObject cutscene = SceneBuilder.Add<UISprite>(prefabs, "Intro").gameObject;
 		Engine.Register(Cutscene.Intro.ToString(), cutscene);
 		Engine.Register(Cutscene.Intro.ToString(), new AudioClip { name = "IntroNarration" });
-		GameViewHighlight highlight = SceneBuilder.Add<GameViewHighlight>(prefabs, "Highlight");
+		TweenAlpha highlightFade = SceneBuilder.Fade(prefabs, "Highlight", 0f, 1f);
+		GameViewHighlight highlight = highlightFade.gameObject.AddComponent<GameViewHighlight>();
 		highlight.HighlightRenderer = highlight.gameObject.AddComponent<SpriteRenderer>();
-		TweenAlpha highlightFade = highlight.gameObject.AddComponent<TweenAlpha>();
-		highlightFade.enabled = false;
-		highlightFade.duration = 0.3f;
-		highlightFade.from = 0f;
 		Engine.Set(highlight, "_tweenAlpha", highlightFade);
 
 		GameObject ui = SceneBuilder.Add<UIRoot>(scene.Root, "UIRoot").gameObject;

@@ -14,7 +14,6 @@ public abstract class SceneTest
 	protected SceneTest()
 	{
 		Engine.Reset();
-		MainMenuController.DisplayNewPromo = true;
 		MoM_Globals.IsShowingMessage = false;
 		GameData.Scenario = null;
 	}
