@@ -23,7 +23,7 @@ namespace FENVIBEX.MoM
 			{
 				return null;
 			}
-			return Array.FindAll(AssetBundleManager.GetAllAssetBundles(), name => name.Substring(name.LastIndexOf('/') + 1) == languageCode);
+			return Array.FindAll(AssetBundleManager.GetAllAssetBundles(), name => GetLanguageCode(name) == languageCode);
 		}
 
 		/// <summary>
@@ -33,14 +33,11 @@ namespace FENVIBEX.MoM
 		{
 			if (unloadOtherLanguages)
 			{
-				foreach (string languageCode in MenuOptions.s_AllLanguageCodes)
+				foreach (string name in AssetBundleManager.GetAllAssetBundles())
 				{
-					foreach (string name in GetAllLanguageSpecificAssetBundleNames(languageCode))
+					if (Array.IndexOf(MenuOptions.s_AllLanguageCodes, GetLanguageCode(name)) >= 0 && Array.IndexOf(assetBundleNames, name) < 0)
 					{
-						if (Array.IndexOf(assetBundleNames, name) < 0)
-						{
-							AssetBundleManager.UnloadAssetBundle(name);
-						}
+						AssetBundleManager.UnloadAssetBundle(name);
 					}
 				}
 			}
@@ -49,6 +46,14 @@ namespace FENVIBEX.MoM
 			{
 				AssetBundleManager.LoadAssetBundle(name);
 			}
+		}
+
+		/// <summary>
+		/// The last path part of a bundle name, which is a language code for language bundles.
+		/// </summary>
+		static string GetLanguageCode(string assetBundleName)
+		{
+			return assetBundleName.Substring(assetBundleName.LastIndexOf('/') + 1);
 		}
 
 		protected override void Initialize()
