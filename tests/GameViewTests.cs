@@ -104,6 +104,7 @@ public class GameViewTests : SceneTest
 	public void HighlightSpawnsAtTheNodeAfterTheDelayAndClearsBackToItsDefaults()
 	{
 		GameViewScene scene = GameViewScene.Build();
+		SceneBuilder.Add<HighlightPool>(scene.Root, "SecondPool");
 		GameViewHighlight spawned = null;
 		HighlightPool.HighlightNode(scene.Nodes[1], 0.5f, true, highlight => spawned = highlight);
 		Engine.Run(0.4f);
@@ -253,5 +254,6 @@ public class GameViewTests : SceneTest
 	{
 		Assert.Equal("The first", Sample.First.GetDescription());
 		Assert.Equal("Second", Sample.Second.GetDescription());
+		Assert.Equal("7", ((Sample)7).GetDescription());
 	}
 }

@@ -125,8 +125,13 @@ public class OptionsTests : SceneTest
 		FENVIBEXPlayerPrefs.SetString(MenuOptions.kPrefLanguage, "en");
 		MainMenuScene scene = MainMenuScene.Build();
 		GameViewScene.Build();
-		GameData.Scenario = MoMDBManager.DB.GetAvailableScenarios(false).First();
 		scene.Menu.ShowOptions();
+		scene.Language.value = "Français";
+		scene.Options.OnLanguageChangeConfirmed();
+		Engine.Run(0.1f);
+		Assert.Equal("fr", FENVIBEXPlayerPrefs.GetString(MenuOptions.kPrefLanguage, null));
+
+		GameData.Scenario = MoMDBManager.DB.GetAvailableScenarios(false).First();
 		scene.Language.value = "Deutsch";
 		scene.Options.OnLanguageChangeConfirmed();
 		Engine.Run(0.1f);

@@ -12,9 +12,9 @@ namespace FENVIBEX.Common
 			// Flag combinations or undefined values have no matching field, which leaves GetField
 			// null.
 			FieldInfo valueStructField = value.GetType().GetField(value.ToString());
-			DescriptionAttribute attribute = Attribute.GetCustomAttribute(valueStructField, typeof(DescriptionAttribute)) as DescriptionAttribute;
+			DescriptionAttribute attribute = valueStructField == null ? null : Attribute.GetCustomAttribute(valueStructField, typeof(DescriptionAttribute)) as DescriptionAttribute;
 
-			// Falls back to the enum name when no Description attribute is present.
+			// Falls back to the enum name when no field or Description attribute is present.
 			return attribute == null ? value.ToString() : attribute.Description;
 		}
 	}	// EnumExtension class

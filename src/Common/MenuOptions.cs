@@ -237,7 +237,7 @@ namespace FENVIBEX.Common
 
             // Scenario text is reloaded only during a game and only if that scenario supports the
             // language.
-            if ( GameController.Instance != null && GameData.Scenario.IsLanguageTextSupported( newLanguageCode ) == true )
+            if ( GameController.Instance != null && GameData.Scenario != null && GameData.Scenario.IsLanguageTextSupported( newLanguageCode ) == true )
             {
                 yield return StartCoroutine( PersistantGameObject.Instance.CoroutineLoadScenarioLocalization( GameData.Scenario.Name.Key, newLanguageCode ) );
             }
