@@ -183,6 +183,7 @@ public class UIDraggableCameraNew : MonoBehaviour
 				if (mMomentum.magnitude > 0.01f )
 				{
 					FENVIBEX.Common.CameraController.Drag(NGUIMath.SpringDampen(ref mMomentum, 9f, delta));
+					mScrollMomentum = NGUIMath.SpringLerp(mScrollMomentum, 0f, 20f, delta);
 					// Returning skips the idle dampening below so momentum is not damped twice in
 					// one frame.
 					return;

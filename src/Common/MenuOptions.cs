@@ -101,11 +101,11 @@ namespace FENVIBEX.Common
             if ( PopupLanguage != null && PopupLanguage.isOpen == true )
 				return;
 
-            if ( PopupLanguage != null )
-                PopupLanguage.IsItemSelectable -= IsItemSelectable;
-
             if ( PopupFont != null && PopupFont.isOpen == true )
 				return;
+
+            if ( PopupLanguage != null )
+                PopupLanguage.IsItemSelectable -= IsItemSelectable;
 
             if ( PopupFont != null )
                 PopupFont.IsItemSelectable -= IsItemSelectable;

@@ -155,6 +155,7 @@ namespace FENVIBEX.Common
 			if (newItemView == null)
 			{
 				Debug.LogWarningFormat("Game object doesn't have {0} component!", typeof(K));
+				Destroy(go);
 				return null;
 			}
 

@@ -489,6 +489,7 @@ namespace FENVIBEX.MoM
 					{
 						// The English fallback also runs when the language is already English but
 						// its texture failed, so it is loaded twice.
+						AssetBundleManager.UnloadAssetBundle( textureALBName );
 						textureALBName    = GetLogoAssetBundleName( "en" );
 						abRequest	= AssetBundleManager.LoadAssetAsync( textureALBName, GetLogoAssetName( "en" ), typeof( Texture2D ) );
 						if ( abRequest != null )
@@ -502,8 +503,8 @@ namespace FENVIBEX.MoM
 							}
 						}
 					}
-					// Unloads whichever bundle was loaded last; after a fallback, only the English
-					// bundle name is unloaded here.
+					// Unloads whichever bundle was loaded last; after a fallback, the language's own
+					// bundle was unloaded before the English one was loaded.
 					AssetBundleManager.UnloadAssetBundle( textureALBName );
 				}
             }
