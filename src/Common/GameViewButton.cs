@@ -136,7 +136,7 @@ namespace FENVIBEX.Common
 		{
 			_eventTrigger = GetComponent<UIEventTrigger>();
 			// Includes inactive children so text is found even on hidden buttons.
-			_localizedButtonText = (LocalizedTextNGUI)GetComponentInChildren<LocalizedTextNGUI>(true);
+			_localizedButtonText = GetComponentInChildren<LocalizedTextNGUI>(true);
 
 			_initialized = true;
 		}

@@ -50,7 +50,7 @@ namespace FENVIBEX.Common
 			float actualHeight = spriteShape.rect.height;
 			// Grows the highlight by BorderSizePixels over the sprite size; e.g. a 100 px wide
 			// sprite with a border of 5 scales to 1.05. A zero-size sprite divides by zero.
-			transform.localScale = new Vector3(((float)actualWidth + BorderSizePixels) / (float)actualWidth, ((float)actualHeight + BorderSizePixels) / (float)actualHeight, 1);	
+			transform.localScale = new Vector3((actualWidth + BorderSizePixels) / actualWidth, (actualHeight + BorderSizePixels) / actualHeight, 1);	
 
 			if (_tweenAlpha != null)
 			{

@@ -150,7 +150,7 @@ namespace FENVIBEX.Common
 
 			// Creates the view from _prefabItemView; it returns null when the prefab or grid is
 			// missing, or when the prefab lacks K.
-			GameObject go = Instantiate(_prefabItemView) as GameObject;
+			GameObject go = Instantiate(_prefabItemView);
 			K newItemView = go.GetComponent<K>();
 			if (newItemView == null)
 			{
