@@ -60,8 +60,7 @@ namespace FENVIBEX.Common
 
 		public static string GetPrefabResourcePathForCutscene(Cutscene cutsceneToLoad)
 		{
-			string newPath = kBaseResourcePath + cutsceneToLoad.ToString();
-			return newPath;
+			return kBaseResourcePath + cutsceneToLoad.ToString();
 		}
 
 		public virtual void OnCutsceneTapped()

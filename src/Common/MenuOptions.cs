@@ -323,7 +323,7 @@ namespace FENVIBEX.Common
 		static private bool IsItemSelectable( System.Object data )
 		{
 			// Items with null data act as headers or separators and cannot be picked.
-			return (data != null ) ? true : false;
+			return data != null;
 		}
 		
         public List<string> GetLocalizedListLabels( List<string> labels )

@@ -264,7 +264,7 @@ namespace FENVIBEX.MoM
             TweenMansionsLogo.gameObject.SetActive( false );
 
             // Waits for the logo so it is in place before the fade reveals the screen.
-            yield return StartCoroutine( CoroutineLoadLogo( FENVIBEXPlayerPrefs.GetString( "PREF_LANGUAGE", "en" ) ) );
+            yield return StartCoroutine( CoroutineLoadLogo( FENVIBEXPlayerPrefs.GetString( Common.MenuOptions.kPrefLanguage, "en" ) ) );
 
             yield return new WaitForSeconds( 0.5f );
 
@@ -515,7 +515,7 @@ namespace FENVIBEX.MoM
 		/// </summary>
 		static private string GetLogoAssetBundleName( string languageCode )
 		{
-			return string.Format( "textures/logomad20/" + languageCode);
+			return "textures/logomad20/" + languageCode;
 		}
 
 		/// <summary>
